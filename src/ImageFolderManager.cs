@@ -201,11 +201,11 @@ namespace X2CharacterCreator
 		{
 			if (!_imageTable.ContainsKey(path))
 			{
-				// Manifest resource names are case-sensitive and dot-separated, so backslashes
-				// become dots and the namespace regains its casing. For example,
-				// x2charactercreator\portraits\hair\1.png becomes
+				// Manifest resource names are case-sensitive and dot-separated, so backslashes and
+				// the separator Path.Combine uses become dots and the namespace regains its casing.
+				// For example, x2charactercreator\portraits\hair\1.png becomes
 				// X2CharacterCreator.portraits.hair.1.png.
-				var asName = path.Replace("\\", ".").Replace(Constants.NAMESPACE.ToLower(), Constants.NAMESPACE);
+				var asName = path.Replace("\\", ".").Replace(Path.DirectorySeparatorChar, '.').Replace(Constants.NAMESPACE.ToLower(), Constants.NAMESPACE);
 
 				using (var stream = Asm.GetManifestResourceStream(asName))
 				{

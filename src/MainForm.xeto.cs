@@ -64,7 +64,8 @@ namespace X2CharacterCreator
         Type2,
         Type3,
         Type4,
-        Type5
+        Type5,
+        Type6
     }
     public enum Ethnicity
     {

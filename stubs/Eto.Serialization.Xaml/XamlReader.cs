@@ -53,17 +53,17 @@ namespace Eto.Serialization.Xaml
 
             var content = type.GetCustomAttributes(typeof(ContentPropertyAttribute), true)
                               .Cast<ContentPropertyAttribute>().FirstOrDefault();
+            var contentProperty = content == null ? null : type.GetProperty(content.Name);
             foreach (var childElement in element.Elements())
             {
                 var childType = typeof(Forms.Control).Assembly.GetType("Eto.Forms." + childElement.Name.LocalName, true);
                 var child = Activator.CreateInstance(childType);
                 Fill(child, childElement, root, rootType);
 
-                var property = type.GetProperty(content.Name);
-                if (property.GetValue(target) is IList list && !property.PropertyType.IsInstanceOfType(child))
+                if (contentProperty.GetValue(target) is IList list && !contentProperty.PropertyType.IsInstanceOfType(child))
                     list.Add(child);
                 else
-                    property.SetValue(target, child);
+                    contentProperty.SetValue(target, child);
             }
         }
     }

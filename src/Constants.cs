@@ -164,10 +164,9 @@ namespace X2CharacterCreator
         /// <summary>
         /// Static field initializers run in text order, so the tables above are built before RNG
         /// exists. That holds only because building a table draws no random numbers; drawing
-        /// happens only in Next. The seed is the current second, 0 to 59, so runs started on the
-        /// same second of a minute repeat the same sequence.
+        /// happens only in Next. The seed is the low 32 bits of the current time in ticks.
         /// </summary>
-        public static readonly MersenneTwister RNG = new MersenneTwister(DateTime.Now.Second);
+        public static readonly MersenneTwister RNG = new MersenneTwister((int)DateTime.Now.Ticks);
         /// <summary>
         /// Empty means no folder has been chosen yet, and GetPortraitRootDir prompts for one.
         /// </summary>

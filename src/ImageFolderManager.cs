@@ -88,6 +88,7 @@ namespace X2CharacterCreator
         /// <param name="rootFolderPath">Root folder path.</param>
         public override void UpdateCachedData(string rootFolderPath)
 		{
+			_folderContentsCount.Clear();
 			// A missing root leaves the cache empty, and counts are then read from disk on each
 			// call.
 			if (!Directory.Exists(rootFolderPath))
@@ -168,6 +169,7 @@ namespace X2CharacterCreator
 		/// </summary>
 		public override void UpdateCachedData(string rootFolderPath)
 		{
+			_folderContentsCount.Clear();
 			String[] resources = Asm.GetManifestResourceNames();
 			var images = resources.Where(r => r.EndsWith(Constants.IMAGE_EXTENSION)).ToList();
 			foreach (var image in images)

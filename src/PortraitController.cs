@@ -348,6 +348,8 @@ namespace X2CharacterCreator
                     //Refresh fallback/default image for head layer.
                     SetLayerImage(ImageLayer.Head, _data.HeadIndex);
                     SetLayerImage(ImageLayer.Hair_Grey, _data.HairGreyStrength == 0 ? 0 : _data.HairIndex);
+                    // The beret folder depends on the hair colour too.
+                    RefreshLayer(ImageLayer.Beret);
                     break;
                 case ImageLayer.FacialHair:
                     if (UpdateData)

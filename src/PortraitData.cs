@@ -57,9 +57,9 @@ namespace X2CharacterCreator
             return ToPortraitCode();
         }
         /// <summary>
-        /// Returns false when there is no slash or the field count is not 26. A chunk that is not a
-        /// number makes int.Parse throw instead. Version is assigned before the count check, so it
-        /// changes even when false is returned.
+        /// Returns false when there is no slash, the field count is not 26 or a field holds a
+        /// non-digit. Version is assigned before these checks, so it changes even when false is
+        /// returned.
         /// </summary>
         public bool ParsePortraitCode(string code)
         {
@@ -74,7 +74,7 @@ namespace X2CharacterCreator
 
             // 26 is the number of fields ToPortraitCode writes. Adding a field means changing both
             // methods and this count, and codes made before the change will then be rejected.
-            if (data.Count != 26)
+            if (data.Count != 26 || !parts[1].All(char.IsDigit))
             {
                 return false;
             }
@@ -166,7 +166,7 @@ namespace X2CharacterCreator
 
         protected bool Equals(PortraitData other)
         {
-            return string.Equals(Version, other.Version) && Gender == other.Gender && Ethnicity == other.Ethnicity && Division == other.Division && HeadIndex == other.HeadIndex && HeadType == other.HeadType && EarsIndex == other.EarsIndex && EarsType == other.EarsType && EyesIndex == other.EyesIndex && EyesType == other.EyesType && NoseIndex == other.NoseIndex && NoseType == other.NoseType && HairIndex == other.HairIndex && HairType == other.HairType && FacialHairIndex == other.FacialHairIndex && FacialHairType == other.FacialHairType && EyebrowsIndex == other.EyebrowsIndex && EyebrowsType == other.EyebrowsType && TorsoIndex == other.TorsoIndex && TorsoType == other.TorsoType && MouthIndex == other.MouthIndex && MolesIndex == other.MolesIndex && CosmeticsIndex == other.CosmeticsIndex && EyebagsIndex == other.EyebagsIndex && BeretIndex == other.BeretIndex && GlassesIndex == other.GlassesIndex && StubbleIndex == other.StubbleIndex;
+            return string.Equals(Version, other.Version) && Gender == other.Gender && Ethnicity == other.Ethnicity && Division == other.Division && HeadIndex == other.HeadIndex && HeadType == other.HeadType && EarsIndex == other.EarsIndex && EarsType == other.EarsType && EyesIndex == other.EyesIndex && EyesType == other.EyesType && NoseIndex == other.NoseIndex && NoseType == other.NoseType && HairIndex == other.HairIndex && HairType == other.HairType && FacialHairIndex == other.FacialHairIndex && FacialHairType == other.FacialHairType && EyebrowsIndex == other.EyebrowsIndex && EyebrowsType == other.EyebrowsType && TorsoIndex == other.TorsoIndex && TorsoType == other.TorsoType && MouthIndex == other.MouthIndex && MolesIndex == other.MolesIndex && CosmeticsIndex == other.CosmeticsIndex && EyebagsIndex == other.EyebagsIndex && BeretIndex == other.BeretIndex && GlassesIndex == other.GlassesIndex && StubbleIndex == other.StubbleIndex && HairGreyStrength == other.HairGreyStrength;
         }
 
         public override bool Equals(object obj)

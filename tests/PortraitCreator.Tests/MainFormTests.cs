@@ -118,6 +118,22 @@ namespace PortraitCreator.Tests
         }
 
         [Fact]
+        public void HairColourReloadsTheBeretWornInsteadOfHair()
+        {
+            var portrait = new PortraitData(Constants.CURRENT_VERSION);
+            portrait.ParsePortraitCode(Constants.DEFAULT_PORTRAIT);
+            portrait.HairIndex = 0;
+            portrait.BeretIndex = 2;
+            _form.Code = portrait.ToPortraitCode();
+
+            _form.DropdownField(ImageLayer.Hair).Dropdown.SelectedKey = "Red";
+
+            Assert.Equal(2, _form.CodeField(20));
+            var beret = ImageFolderManager.BuildPath(Gender.Male, Ethnicity.NorthEuropean, ImageLayer.Beret, HairColour.Red);
+            AssertShowsArt(beret, 2, _form.Layers[(int)ImageLayer.Beret]);
+        }
+
+        [Fact]
         public void FemaleInTheGenderRadioReloadsEveryLayerFromTheFemaleArt()
         {
             _form.Private<RadioButtonList>("genderRadio").SelectedIndex = (int)Gender.Female;

@@ -23,12 +23,16 @@ namespace PortraitCreator.Tests
             Assert.True(parsed.ParsePortraitCode(data.ToPortraitCode()));
             Assert.Equal(data, parsed);
             Assert.Equal(data.ToPortraitCode(), parsed.ToPortraitCode());
+
+            parsed.HairGreyStrength = 0;
+            Assert.NotEqual(data, parsed);
         }
 
         [Theory]
         [InlineData("000000000002000000001001001002002010005005000004006000000001000000000001003000")]
         [InlineData("v5/000000000002000000001001001002002010005005000004006000000001000000000001003")]
         [InlineData("v5/000000000002000000001001001002002010005005000004006000000001000000000001003000000")]
+        [InlineData("v5/00000000000200000000100100100200201000500500000400600000000100000000000100300O")]
         public void MalformedCodeIsRefused(string code)
         {
             var data = new PortraitData("v5");

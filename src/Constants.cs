@@ -95,7 +95,7 @@ namespace X2CharacterCreator
         /// Covers the same six ethnicities as ETHNICITY_EYE_COLOURS, with no entry for any other
         /// value.
         /// </summary>
-        public static readonly Dictionary<Ethnicity, List<HairColour>> EHTNICITY_HAIR_COLOURS =
+        public static readonly Dictionary<Ethnicity, List<HairColour>> ETHNICITY_HAIR_COLOURS =
             new Dictionary<Ethnicity, List<HairColour>>()
             {
                 {Ethnicity.African, new List<HairColour> {HairColour.Black}},

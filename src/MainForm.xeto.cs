@@ -348,7 +348,7 @@ namespace X2CharacterCreator
 
             // There is no Asian exception here, so the hair table is read for every rolled
             // ethnicity.
-            var hairTable = new OddmentTable<HairColour>(Constants.EHTNICITY_HAIR_COLOURS[ethnicity]
+            var hairTable = new OddmentTable<HairColour>(Constants.ETHNICITY_HAIR_COLOURS[ethnicity]
                                                                   .Select(colour => Tuple.Create(10.0f, colour)).ToList());
             _portraitController.SetLayerCategory(ImageLayer.Hair, hairTable.Next());
             _portraitController.SetLayerOrRandom(ImageLayer.Hair, -1);

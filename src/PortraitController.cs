@@ -263,7 +263,7 @@ namespace X2CharacterCreator
             field1.SetValues(Constants.ETHNICITY_EYE_COLOURS[ethnicity].Select(c=>c.ToString()));
             field1.SetKey(eyesColourValue.ToString());
 
-            var hairColours = Constants.EHTNICITY_HAIR_COLOURS[ethnicity].Select(c => c.ToString()).ToList();
+            var hairColours = Constants.ETHNICITY_HAIR_COLOURS[ethnicity].Select(c => c.ToString()).ToList();
 
             field2.SetValues(hairColours);
 

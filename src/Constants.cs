@@ -192,11 +192,11 @@ namespace X2CharacterCreator
             }
             if (PORTRAITS_ROOT_DIRECTORY == "")
             {
-                FolderBrowserDialog openFileDialog1 = new FolderBrowserDialog();
-                DialogResult browsingResult = openFileDialog1.ShowDialog();
+                FolderBrowserDialog folderBrowserDialog = new FolderBrowserDialog();
+                DialogResult browsingResult = folderBrowserDialog.ShowDialog();
                 if (browsingResult == DialogResult.OK)
                 {
-                    PORTRAITS_ROOT_DIRECTORY = openFileDialog1.SelectedPath;
+                    PORTRAITS_ROOT_DIRECTORY = folderBrowserDialog.SelectedPath;
                 }
             }
             return PORTRAITS_ROOT_DIRECTORY;

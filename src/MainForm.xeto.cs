@@ -294,7 +294,7 @@ namespace X2CharacterCreator
             _portraitController.SetGender(gender);
 
             // Each ethnicity is weighted by its own spinner value.
-            List<Tuple<float, Ethnicity>> fields = new List<Tuple<float, Ethnicity>>
+            List<Tuple<float, Ethnicity>> ethnicityWeights = new List<Tuple<float, Ethnicity>>
             {
                 new Tuple<float, Ethnicity>((float)_africanChance.Value, Ethnicity.African),
                 new Tuple<float, Ethnicity>((float)_northEuropeanChance.Value, Ethnicity.NorthEuropean),
@@ -303,7 +303,7 @@ namespace X2CharacterCreator
                 new Tuple<float, Ethnicity>((float)_indianChance.Value, Ethnicity.Indian),
                 new Tuple<float, Ethnicity>((float)_pacificChance.Value, Ethnicity.Pacific)
             };
-            OddmentTable<Ethnicity> ethnicTable = new OddmentTable<Ethnicity>(fields);
+            OddmentTable<Ethnicity> ethnicTable = new OddmentTable<Ethnicity>(ethnicityWeights);
             Ethnicity ethnicity = ethnicTable.Next();
             _portraitController.SetEthnicity(ethnicity);
 

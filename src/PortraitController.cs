@@ -249,8 +249,8 @@ namespace X2CharacterCreator
         /// </summary>
         public void SetEthnicity(Ethnicity ethnicity)
         {
-            var field1 = View.Fields[ImageLayer.Eyes] as DropdownFieldSelection;
-            var field2 = View.Fields[ImageLayer.Hair] as DropdownFieldSelection;
+            var eyesField = View.Fields[ImageLayer.Eyes] as DropdownFieldSelection;
+            var hairField = View.Fields[ImageLayer.Hair] as DropdownFieldSelection;
 
             // Read before the lists are replaced, so the previous colours can be selected again in
             // the new lists.
@@ -260,12 +260,12 @@ namespace X2CharacterCreator
             _data.Ethnicity = ethnicity;
             View.SetEthnicity(ethnicity);
 
-            field1.SetValues(Constants.ETHNICITY_EYE_COLOURS[ethnicity].Select(c=>c.ToString()));
-            field1.SetKey(eyesColourValue.ToString());
+            eyesField.SetValues(Constants.ETHNICITY_EYE_COLOURS[ethnicity].Select(c=>c.ToString()));
+            eyesField.SetKey(eyesColourValue.ToString());
 
             var hairColours = Constants.ETHNICITY_HAIR_COLOURS[ethnicity].Select(c => c.ToString()).ToList();
 
-            field2.SetValues(hairColours);
+            hairField.SetValues(hairColours);
 
             // Eyebrows and facial hair get the same colour list as hair, but no key is set for
             // them here.
@@ -273,7 +273,7 @@ namespace X2CharacterCreator
 
             View.Fields[ImageLayer.FacialHair].SetValues(hairColours);
 
-            field2.SetKey(hairColourValue.ToString());
+            hairField.SetKey(hairColourValue.ToString());
             RefreshAll();
         }
 

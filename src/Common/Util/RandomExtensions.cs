@@ -134,9 +134,9 @@ namespace Common.Util
             var smalls = new List<int>();
             var bigs = new List<int>();
 
-            foreach (var option_ in allOptions)
+            foreach (var option in allOptions)
             {
-                var normalized = option_.Item1.Normalize(0, totalWeight);
+                var normalized = option.Item1.Normalize(0, totalWeight);
                 normalizedWeights.Add(normalized);
             }
 
@@ -228,9 +228,9 @@ namespace Common.Util
 
         public bool RemoveValue(Tuple<float, T> value)
         {
-            var touhouDirt = _options.Remove(value);
+            var removed = _options.Remove(value);
             Recalculate(_options);
-            return touhouDirt;
+            return removed;
         }
 
         /// <summary>

@@ -276,8 +276,7 @@ namespace X2CharacterCreator
             _portraitController.SetLayerImage(ImageLayer.Nose, data.NoseIndex);
             _portraitController.SetLayerImage(ImageLayer.Eyes, data.EyesIndex);
             _portraitController.SetLayerImage(ImageLayer.Hair, data.HairIndex);
-            // The grey strength is passed in the index slot.
-            _portraitController.SetLayerImage(ImageLayer.Hair_Grey, data.HairGreyStrength);
+            _portraitController.SetLayerImage(ImageLayer.Hair_Grey, data.HairGreyIndex);
             _portraitController.SetLayerImage(ImageLayer.FacialHair, data.FacialHairIndex);
             _portraitController.SetLayerImage(ImageLayer.Beret, data.BeretIndex);
             _portraitController.SetLayerImage(ImageLayer.Mouth, data.MouthIndex);

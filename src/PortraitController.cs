@@ -347,7 +347,7 @@ namespace X2CharacterCreator
                     SetLayerCategory(ImageLayer.FacialHair, _data.HairType);
                     //Refresh fallback/default image for head layer.
                     SetLayerImage(ImageLayer.Head, _data.HeadIndex);
-                    SetLayerImage(ImageLayer.Hair_Grey, _data.HairGreyStrength == 0 ? 0 : _data.HairIndex);
+                    SetLayerImage(ImageLayer.Hair_Grey, _data.HairGreyIndex == 0 ? 0 : _data.HairIndex);
                     // The beret folder depends on the hair colour too.
                     RefreshLayer(ImageLayer.Beret);
                     break;
@@ -608,7 +608,7 @@ namespace X2CharacterCreator
                     break;
                 case ImageLayer.Hair_Grey:
                     // Stores the hair number as the grey value instead of the number passed in.
-                    _data.HairGreyStrength = index > 0 ? _data.HairIndex : 0;
+                    _data.HairGreyIndex = index > 0 ? _data.HairIndex : 0;
                     break;
                 case ImageLayer.Hair:
                     _data.HairIndex = index;
@@ -616,7 +616,7 @@ namespace X2CharacterCreator
                     // Head is reloaded because its folder depends on the hair number. Hair_Back
                     // has no field of its own and follows the hair number.
                     SetLayerImage(ImageLayer.Head, _data.HeadIndex);
-                    SetLayerImage(ImageLayer.Hair_Grey, _data.HairGreyStrength == 0 ? 0 : index);
+                    SetLayerImage(ImageLayer.Hair_Grey, _data.HairGreyIndex == 0 ? 0 : index);
                     SetLayerImage(ImageLayer.Hair_Back, index);
 
                     // Hair and beret exclude each other. Each side resets the other only when
@@ -677,7 +677,7 @@ namespace X2CharacterCreator
                 case ImageLayer.Hair:
                     return _data.HairIndex;
                 case ImageLayer.Hair_Grey:
-                    return _data.HairGreyStrength;
+                    return _data.HairGreyIndex;
                 case ImageLayer.FacialHair:
                     return _data.FacialHairIndex;
                 case ImageLayer.Moles:

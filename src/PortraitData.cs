@@ -29,10 +29,9 @@ namespace X2CharacterCreator
         public int HairIndex;
         public HairColour HairType;
         /// <summary>
-        /// Holds the hair number while grey is on and 0 while it is off. It is not a strength
-        /// level.
+        /// Holds the hair number while grey is on and 0 while it is off.
         /// </summary>
-        public int HairGreyStrength;
+        public int HairGreyIndex;
         public int FacialHairIndex;
         public HairColour FacialHairType;
         public int EyebrowsIndex;
@@ -106,7 +105,7 @@ namespace X2CharacterCreator
             TorsoType = ParseEnum<Width>(data[22]);
             TorsoIndex = int.Parse(data[23]);
             StubbleIndex = int.Parse(data[24]);
-            HairGreyStrength = int.Parse(data[25]);
+            HairGreyIndex = int.Parse(data[25]);
 
             return true;
         }
@@ -146,7 +145,7 @@ namespace X2CharacterCreator
                    + ((int) TorsoType).ToString("d3")
                    + TorsoIndex.ToString("d3")
                    + StubbleIndex.ToString("d3")
-                   + HairGreyStrength.ToString("d3");
+                   + HairGreyIndex.ToString("d3");
         }
 
         /// <summary>
@@ -166,7 +165,7 @@ namespace X2CharacterCreator
 
         protected bool Equals(PortraitData other)
         {
-            return string.Equals(Version, other.Version) && Gender == other.Gender && Ethnicity == other.Ethnicity && Division == other.Division && HeadIndex == other.HeadIndex && HeadType == other.HeadType && EarsIndex == other.EarsIndex && EarsType == other.EarsType && EyesIndex == other.EyesIndex && EyesType == other.EyesType && NoseIndex == other.NoseIndex && NoseType == other.NoseType && HairIndex == other.HairIndex && HairType == other.HairType && FacialHairIndex == other.FacialHairIndex && FacialHairType == other.FacialHairType && EyebrowsIndex == other.EyebrowsIndex && EyebrowsType == other.EyebrowsType && TorsoIndex == other.TorsoIndex && TorsoType == other.TorsoType && MouthIndex == other.MouthIndex && MolesIndex == other.MolesIndex && CosmeticsIndex == other.CosmeticsIndex && EyebagsIndex == other.EyebagsIndex && BeretIndex == other.BeretIndex && GlassesIndex == other.GlassesIndex && StubbleIndex == other.StubbleIndex && HairGreyStrength == other.HairGreyStrength;
+            return string.Equals(Version, other.Version) && Gender == other.Gender && Ethnicity == other.Ethnicity && Division == other.Division && HeadIndex == other.HeadIndex && HeadType == other.HeadType && EarsIndex == other.EarsIndex && EarsType == other.EarsType && EyesIndex == other.EyesIndex && EyesType == other.EyesType && NoseIndex == other.NoseIndex && NoseType == other.NoseType && HairIndex == other.HairIndex && HairType == other.HairType && FacialHairIndex == other.FacialHairIndex && FacialHairType == other.FacialHairType && EyebrowsIndex == other.EyebrowsIndex && EyebrowsType == other.EyebrowsType && TorsoIndex == other.TorsoIndex && TorsoType == other.TorsoType && MouthIndex == other.MouthIndex && MolesIndex == other.MolesIndex && CosmeticsIndex == other.CosmeticsIndex && EyebagsIndex == other.EyebagsIndex && BeretIndex == other.BeretIndex && GlassesIndex == other.GlassesIndex && StubbleIndex == other.StubbleIndex && HairGreyIndex == other.HairGreyIndex;
         }
 
         public override bool Equals(object obj)
@@ -214,7 +213,7 @@ namespace X2CharacterCreator
                 hashCode = (hashCode*397) ^ BeretIndex;
                 hashCode = (hashCode*397) ^ GlassesIndex;
                 hashCode = (hashCode*397) ^ StubbleIndex;
-                hashCode = (hashCode*397) ^ HairGreyStrength;
+                hashCode = (hashCode*397) ^ HairGreyIndex;
                 return hashCode;
             }
         }

@@ -16,7 +16,7 @@ namespace PortraitCreator.Tests
                 HeadIndex = 1, EarsIndex = 2, EyesIndex = 3, NoseIndex = 4, HairIndex = 5, FacialHairIndex = 6,
                 EyebrowsIndex = 7, MouthIndex = 8, MolesIndex = 9, CosmeticsIndex = 10, EyebagsIndex = 11,
                 BeretIndex = 12, GlassesIndex = 13, TorsoType = Width.Medium, TorsoIndex = 14, StubbleIndex = 15,
-                HairGreyStrength = 5
+                HairGreyIndex = 5
             };
             var parsed = new PortraitData("v0");
 
@@ -24,7 +24,7 @@ namespace PortraitCreator.Tests
             Assert.Equal(data, parsed);
             Assert.Equal(data.ToPortraitCode(), parsed.ToPortraitCode());
 
-            parsed.HairGreyStrength = 0;
+            parsed.HairGreyIndex = 0;
             Assert.NotEqual(data, parsed);
         }
 

@@ -124,9 +124,7 @@ namespace X2CharacterCreator
 				return null;
 			}
 
-			Image image = new Bitmap(path);
-
-			return image;
+			return new Bitmap(path);
 		}
 
 		/// <summary>
@@ -148,8 +146,7 @@ namespace X2CharacterCreator
 				return 0;
 			}
 
-			int count = Directory.GetFiles(path, "*" + Constants.IMAGE_EXTENSION).Length;
-			return count;
+			return Directory.GetFiles(path, "*" + Constants.IMAGE_EXTENSION).Length;
 		}
     }
 
@@ -218,9 +215,8 @@ namespace X2CharacterCreator
 						return null;
 					}
 
-					Bitmap image = new Bitmap(stream);
 					// Later calls for the same path return this same instance.
-					_imageTable[path] = image;
+					_imageTable[path] = new Bitmap(stream);
 				}
 			}
 

@@ -55,7 +55,7 @@ namespace X2CharacterCreator
 
             var backgroundPath = Path.Combine(Constants.GetPortraitRootDir(), Constants.BACKGROUND_IMAGE_FILENAME);
             // Background is loaded only here, because SetLayerImage ignores ImageLayer.Background.
-            Portrait.SetImageLayer(0, ImageFolderManager.TryGetImage(backgroundPath));
+            Portrait.SetImageLayer(ImageLayer.Background, ImageFolderManager.TryGetImage(backgroundPath));
         }
 
         #region Main

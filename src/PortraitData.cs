@@ -64,7 +64,7 @@ namespace X2CharacterCreator
         {
             var parts = code.Split('/');
 
-            if (parts.Length == 0 || parts.Length < 2)
+            if (parts.Length < 2)
                 return false;
 
             Version = parts[0];

@@ -46,9 +46,7 @@ namespace Common.Util
         /// </returns>
         public IEnumerator<Tuple<float, T>> GetEnumerator()
         {
-            // List<T>.Enumerator is a struct that implements IEnumerator<T>, so this cast boxes it
-            // and always succeeds.
-            return (IEnumerator<Tuple<float, T>>)_options.GetEnumerator();
+            return _options.GetEnumerator();
         }
 
         /// <summary>
@@ -157,10 +155,10 @@ namespace Common.Util
 
                 // Scaled by n so the stored value is the chance of keeping this column, between 0
                 // and 1.
-                this._probability[small] = (float) normalizedWeights[small] * this._options.Count;
+                this._probability[small] = normalizedWeights[small] * this._options.Count;
                 this._alias[small] = big;
 
-                normalizedWeights[big] = normalizedWeights[big] + normalizedWeights[small] - (float) average;
+                normalizedWeights[big] = normalizedWeights[big] + normalizedWeights[small] - average;
                 if (normalizedWeights[big] >= (1.0 / this._options.Count))
                     bigs.Add(big);
                 else
